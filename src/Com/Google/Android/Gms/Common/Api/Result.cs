@@ -1,0 +1,9 @@
+namespace Com.Google.Android.Gms.Common.Api
+{
+	/// <summary>
+	/// Every result exposes a status, and ResultCallback requires this type.
+	/// </summary>
+	public interface Result {
+		Status getStatus();
+	}
+}

@@ -1,0 +1,11 @@
+namespace Com.Google.Android.Gms.Common.Api
+{
+	/// <summary>
+	/// Receives a finished call's result, where R must implement Result.
+	/// </summary>
+	public interface ResultCallback<R> where R : Result {
+		void onResult(R arg_Result_1);
+
+	}
+
+}

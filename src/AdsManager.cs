@@ -43,6 +43,7 @@ public class AdsManager : MonoBehaviour
 		advertiseHandlers = new Queue<AdvertiseHandler>();
 		initUnityAds();
 		initGoogleAds();
+		initAdcolonyAds();
 		
 		List<int> initList = new List<int>();
 		List<AdvertiseHandler> list = new List<AdvertiseHandler>();

@@ -156,14 +156,14 @@ namespace GameUI
                 }
 
                 // Stages below the last reached one are marked cleared, and the last one becomes
-                // the next playable. This needs lastStage to be less than the number of buttons,
-                // or the index goes out of range.
+                // the next playable, unless every stage is cleared.
                 for (int i = 0; i < currentStage; i++)
                 {
                     stageSelectButtonUIList[i].buttonEnable();
                 }
 
-                stageSelectButtonUIList[currentStage].buttonEnableNextStage();
+                if (currentStage < stageSelectButtonUIList.Count)
+                    stageSelectButtonUIList[currentStage].buttonEnableNextStage();
             }
 
             TopBarUI.instance.ShowStageTopBar(() =>

@@ -176,19 +176,16 @@ namespace GamePlayer
                     inner.Add(t);
                     continue;
                 }
-                Image image = t.GetComponent<Image>();
-                string sprite = image != null && image.sprite != null ? "(" + image.sprite.name + ")" : "";
                 Button button = t.GetComponent<Button>();
-                if (button != null)
-                {
-                    string label = Label(t);
-                    parts.Add("[" + Name(t) + (label.Length > 0 ? ": " + label : "") + (sprite.Length > 0 ? " " + sprite : "") + (button.interactable ? "" : " locked") + "]");
-                    continue;
-                }
+                List<string> own = button == null ? parts : new List<string>();
                 Text text = t.GetComponent<Text>();
-                if (text != null && text.text.Length > 0) parts.Add("\"" + text.text + "\"");
-                if (sprite.Length > 0) parts.Add(sprite);
-                Collect(t, parts, inner);
+                if (text != null && text.text.Length > 0) own.Add("\"" + text.text + "\"");
+                Image image = t.GetComponent<Image>();
+                if (image != null && image.sprite != null) own.Add("(" + image.sprite.name + ")");
+                Collect(t, own, inner);
+                if (button == null) continue;
+                string label = Label(t), sprites = string.Join(" ", own.Where(part => part.StartsWith("(")));
+                parts.Add("[" + Name(t) + (label.Length > 0 ? ": " + label : "") + (sprites.Length > 0 ? " " + sprites : "") + (button.interactable ? "" : " locked") + "]");
             }
         }
     }

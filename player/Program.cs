@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using UnityEngine;
 
 namespace GamePlayer
@@ -13,8 +12,6 @@ namespace GamePlayer
     {
         public static void Main()
         {
-            Console.InputEncoding = Encoding.UTF8;
-            Console.OutputEncoding = Encoding.UTF8;
             Engine.Logged += line => Console.WriteLine("  * " + line);
             PlayerPrefs.UseFile(Path.Combine(Directory.GetCurrentDirectory(), "playerprefs.json"));
             Scenes.Start();

@@ -192,7 +192,7 @@ namespace GamePlayer
             GameOverUI gameOver = Make<GameOverUI>("GameOverUI", c =>
             {
                 c.canvasIndex = Story;
-                c.typingInterval = 0.05f;
+                c.typingInterval = 0.1f;
                 c.clearButtonSprite = new Sprite { name = "clear" };
                 c.overButtonSprite = new Sprite { name = "over" };
             });

@@ -339,7 +339,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject o in objects.ToArray()) DestroyNow(o);
-            objects.Clear(); doomed.Clear(); coroutines.Clear(); invokes.Clear(); scenes.Clear(); Lines.Clear();
+            objects.Clear(); doomed.Clear(); coroutines.Clear(); invokes.Clear(); scenes.Clear(); Lines.Clear(); Logged = null;
             clock = 0; frame = 0; sceneToLoad = -1; QuitRequested = false; touches = new Touch[0]; keyUp = null;
             PlayerPrefs.Reset();
             Random.generator = new System.Random(0);
@@ -558,12 +558,13 @@ namespace UnityEngine
             }
             if (info == null) return null;
             try { return info.Invoke(target, null); }
-            catch (TargetInvocationException e) { LogException(e.InnerException); }
+            catch (TargetInvocationException e) { LogException(e); }
             return null;
         }
 
         static void LogException(Exception e)
         {
+            while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
             string at = (e.StackTrace ?? "").Split('\n')[0].Trim();
             Log("Exception: " + e.GetType().Name + ": " + e.Message + " " + at);
         }

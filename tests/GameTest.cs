@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using GamePlayer;
 using UnityEngine;
 using Xunit;
+using Keys = SecurityPlayerPrefs.Keys;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -30,6 +32,41 @@ namespace Tests
         {
             Launch();
             Play("wait 2");
+        }
+
+        /// <summary>The day's banner offer is marked as made, so that it does not pop up.</summary>
+        protected static void OfferMadeToday()
+        {
+            SecurityPlayerPrefs.SetInt(Keys.INT_BANNER_SHOW_DAY, DateTime.Now.Day);
+        }
+
+        /// <summary>From a fresh start into DAY1, past its opening.</summary>
+        protected static void ToDay1()
+        {
+            OfferMadeToday();
+            ToTitle();
+            Play("click start", "click 1", "click skipButton", "wait 1");
+        }
+
+        /// <summary>Reads the friend's room, then opens the boss's room.</summary>
+        protected static void ReadFriendThenBoss()
+        {
+            Play("click messengerButton", "click 민수", "click backButton", "click 김부장");
+        }
+
+        /// <summary>The first reply's first choice, which ends in a game over.</summary>
+        protected static void ToGameOver()
+        {
+            ReadFriendThenBoss();
+            Play("click choice1", "wait 2", "click skipButton");
+        }
+
+        /// <summary>DAY1 through the meeting to the clear choice, up to the clear screen.</summary>
+        protected static void ClearDay1()
+        {
+            Play("click messengerButton", "click 김부장", "click choice2", "wait 1", "click exitButton", "wait 1.5");
+            ReadFriendThenBoss();
+            Play("click choice1", "wait 6", "click skipButton");
         }
 
         protected static void Play(params string[] commands)

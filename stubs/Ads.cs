@@ -39,8 +39,7 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize { Width = 320, Height = 50 };
-        public int Width { get; private set; }
+        public static readonly AdSize Banner = new AdSize { Height = 50 };
         public int Height { get; private set; }
     }
 
@@ -52,11 +51,7 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
@@ -101,7 +96,7 @@ namespace GoogleMobileAds.Api
         {
             Engine.Log("AdMob: showing rewarded video");
             loaded = false;
-            if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+            if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
     }

@@ -127,8 +127,6 @@ namespace UnityEngine
             set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
         }
 
-        public void SetParent(Transform parent) { SetParent(parent, true); }
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             bool was = gameObject.activeInHierarchy;
@@ -310,14 +308,14 @@ namespace UnityEngine
             frame++;
             clock += FrameTime;
             if (sceneToLoad >= 0) LoadScene();
-            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started && Running(b)))
+            foreach (MonoBehaviour b in Behaviours())
             {
-                if (!Running(b)) continue;
+                if (b.started || !Running(b)) continue;
                 b.started = true;
                 if (Call(b, "Start") is IEnumerator routine) StartCoroutine(b, routine, null);
             }
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
-                if (Running(b)) Call(b, "Update");
+            foreach (MonoBehaviour b in Behaviours())
+                if (b.started && Running(b)) Call(b, "Update");
             for (int n = 0; n < 1000; n++)
             {
                 Invocation due = invokes.Where(i => i.at <= clock + 1e-6).OrderBy(i => i.at).FirstOrDefault();
@@ -362,9 +360,9 @@ namespace UnityEngine
                 if (o.activeInHierarchy) Activate(o);
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours()
+        static MonoBehaviour[] Behaviours()
         {
-            return objects.ToArray().SelectMany(o => o.components.OfType<MonoBehaviour>());
+            return objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
         }
 
         static bool Running(MonoBehaviour b)
@@ -543,7 +541,7 @@ namespace UnityEngine
                 if (ready.Length == 0) break;
                 foreach (Coroutine c in ready) if (Ready(c)) Step(c);
             }
-            coroutines.RemoveAll(c => c.stopped || (c.finished && !coroutines.Any(w => w.wait == c)));
+            coroutines.RemoveAll(c => c.stopped || c.finished);
         }
 
         /// <summary>Calls a method of the behaviour by name, logging an exception as Unity does.</summary>

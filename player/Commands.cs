@@ -108,7 +108,11 @@ namespace GamePlayer
             for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), shown);
         }
 
-        static bool IsOverlay(Transform t) { return Overlays.Any(type => t.GetComponent<MonoBehaviour>() != null && t.GetComponent<MonoBehaviour>().GetType() == type); }
+        static bool IsOverlay(Transform t)
+        {
+            MonoBehaviour screen = t.GetComponent<MonoBehaviour>();
+            return screen != null && Overlays.Contains(screen.GetType());
+        }
 
         static string Name(Transform t) { return t.gameObject.name.Replace("(Clone)", ""); }
 

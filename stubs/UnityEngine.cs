@@ -277,7 +277,7 @@ namespace UnityEngine
         public static readonly List<string> Lines = new List<string>();
         public static event Action<string> Logged;
         public static bool QuitRequested { get; internal set; }
-        public static IEnumerable<GameObject> Objects { get { return objects.Where(o => !o.destroyed); } }
+        public static IEnumerable<GameObject> Objects { get { return objects; } }
 
         public static void Log(string line)
         {
@@ -321,7 +321,7 @@ namespace UnityEngine
                 Invocation due = invokes.Where(i => i.at <= clock + 1e-6).OrderBy(i => i.at).FirstOrDefault();
                 if (due == null) break;
                 invokes.Remove(due);
-                if (!due.owner.destroyed) Call(due.owner, due.method);
+                Call(due.owner, due.method);
             }
             StepCoroutines();
             endOfFrame = true;
@@ -525,7 +525,7 @@ namespace UnityEngine
 
         static bool Ready(Coroutine c)
         {
-            if (c.finished || c.stopped || c.owner.destroyed) return false;
+            if (c.finished || c.stopped) return false;
             if (c.wait is WaitForEndOfFrame) return endOfFrame;
             if (c.wait is WaitForSecondsRealtime) return clock >= c.resumeAt - 1e-6;
             if (c.wait is Coroutine inner) return inner.finished;

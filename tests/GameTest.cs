@@ -61,11 +61,17 @@ namespace Tests
             Play("click choice1", "wait 2", "click skipButton");
         }
 
-        /// <summary>DAY1 through the meeting to the clear choice, up to the clear screen.</summary>
-        protected static void ClearDay1()
+        /// <summary>DAY1 through the meeting, to the last reply in the boss's room.</summary>
+        protected static void ToDay1LastReply()
         {
             Play("click messengerButton", "click 김부장", "click choice2", "wait 1", "click exitButton", "wait 1.5");
             ReadFriendThenBoss();
+        }
+
+        /// <summary>DAY1's clear choice, up to the clear screen.</summary>
+        protected static void ClearDay1()
+        {
+            ToDay1LastReply();
             Play("click choice1", "wait 6", "click skipButton");
         }
 

@@ -181,8 +181,7 @@ namespace Tests
         public void Stage_clear_saves_progress_shows_the_situation_and_leads_to_the_next_stage()
         {
             ToDay1();
-            Play("click messengerButton", "click 김부장", "click choice2", "wait 1", "click exitButton", "wait 1.5");
-            ReadFriendThenBoss();
+            ToDay1LastReply();
             Play("click choice1", "wait 1");
             Assert.Equal(1, SecurityPlayerPrefs.GetInt(Keys.INT_LAST_STAGE, 0));
             Assert.Contains("FadeOutFadeInUI", Screen);

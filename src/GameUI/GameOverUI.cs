@@ -247,7 +247,6 @@ namespace GameUI
             ADButton.gameObject.SetActive(false);
             stageButton.gameObject.SetActive(true);
             restartButton.gameObject.SetActive(false);
-            nextButton.gameObject.SetActive(StageSelectUI.instance.stageCount != SecurityPlayerPrefs.GetInt(SecurityPlayerPrefs.Keys.INT_CURRENT_STAGE, 0) + 1);
         }
 
         private IEnumerator typingGameOver()
@@ -324,7 +323,6 @@ namespace GameUI
                 ADButton.gameObject.SetActive(false);
                 stageButton.gameObject.SetActive(true);
                 restartButton.gameObject.SetActive(false);
-                nextButton.gameObject.SetActive(StageSelectUI.instance.stageCount != SecurityPlayerPrefs.GetInt(SecurityPlayerPrefs.Keys.INT_CURRENT_STAGE, 0) + 1);
             }
             else
             {

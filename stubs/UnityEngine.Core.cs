@@ -27,7 +27,6 @@ namespace UnityEngine
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z); }
     }
 
@@ -68,8 +67,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        // Seeded, so that runs repeat exactly.
-        internal static System.Random generator = new System.Random(0);
+        // Seeded anew at each launch, as in Unity; Engine.Reset seeds it with 0, so that tests repeat.
+        internal static System.Random generator = new System.Random();
         public static int Range(int minInclusive, int maxExclusive) { return generator.Next(minInclusive, maxExclusive); }
         public static float Range(float minInclusive, float maxInclusive) { return minInclusive + (float)generator.NextDouble() * (maxInclusive - minInclusive); }
     }
@@ -81,7 +80,7 @@ namespace UnityEngine
 
     public enum KeyCode { Escape }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
@@ -182,12 +181,11 @@ namespace UnityEngine
 
         static Store store = new Store();
         static string file;
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
         public static void UseFile(string path)
         {
             file = path;
-            store = File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path), options) : new Store();
+            store = File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path), JsonUtility.options) : new Store();
         }
 
         internal static void Reset()
@@ -204,13 +202,13 @@ namespace UnityEngine
 
         public static void Save()
         {
-            if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(store, options));
+            if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(store, JsonUtility.options));
         }
     }
 
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        internal static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
         /// <summary>As Unity's serializer: a missing string reads "" and a missing array an empty one.</summary>
         public static T FromJson<T>(string json)

@@ -18,7 +18,7 @@ namespace UnityEngine
         public RangeAttribute(float min, float max) { }
     }
 
-    public enum Space { World, Self }
+    public enum Space { World }
 
     public class Object
     {
@@ -59,8 +59,6 @@ namespace UnityEngine
         public GameObject(string name, params Type[] componentTypes)
             : this(name, componentTypes.Contains(typeof(RectTransform)) ? typeof(RectTransform) : typeof(Transform))
         {
-            foreach (Type type in componentTypes.Where(t => t != typeof(RectTransform)))
-                AddComponent(type);
         }
 
         internal GameObject(string name, Type transformType)
@@ -90,9 +88,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            Component component = Attach(type);
-            if (!Engine.loading && activeInHierarchy) Engine.Activate(this);
-            return component;
+            return Attach(type);
         }
 
         public T GetComponent<T>()
@@ -123,18 +119,16 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
-            set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
+            get { return localPosition; }
+            set { localPosition = value; }
         }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             bool was = gameObject.activeInHierarchy;
-            Vector3 world = position;
             if (parentTransform != null) parentTransform.children.Remove(this);
             parentTransform = parent;
             if (parent != null) parent.children.Add(this);
-            if (worldPositionStays) position = world;
             Engine.ActivityChanged(gameObject, was);
         }
 
@@ -266,10 +260,9 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static double clock;
         internal static int frame, sceneToLoad = -1;
-        internal static bool loading, endOfFrame;
+        internal static bool endOfFrame;
         internal static Touch[] touches = new Touch[0];
         internal static KeyCode? keyUp;
 
@@ -353,9 +346,7 @@ namespace UnityEngine
             foreach (GameObject o in objects.Where(o => o.transform.parent == null && !o.keep).ToArray()) DestroyNow(o);
             Action build = scenes[sceneToLoad];
             sceneToLoad = -1;
-            loading = true;
-            try { build(); }
-            finally { loading = false; }
+            build();
             foreach (GameObject o in objects.Where(o => o.transform.parent == null).ToArray())
                 if (o.activeInHierarchy) Activate(o);
         }
@@ -413,7 +404,6 @@ namespace UnityEngine
         internal static void Disable(MonoBehaviour b)
         {
             b.onEnableCalled = false;
-            Call(b, "OnDisable");
         }
 
         static void DestroyNow(GameObject o)
@@ -441,7 +431,7 @@ namespace UnityEngine
             copy.name = original.name + "(Clone)";
             foreach (KeyValuePair<object, object> pair in map.Where(p => p.Key is Component).ToArray())
                 CopyFields(pair.Key, pair.Value, map);
-            if (!loading && copy.activeInHierarchy) Activate(copy);
+            if (copy.activeInHierarchy) Activate(copy);
             return copy;
         }
 
@@ -547,13 +537,7 @@ namespace UnityEngine
         /// <summary>Calls a method of the behaviour by name, logging an exception as Unity does.</summary>
         internal static object Call(MonoBehaviour target, string method)
         {
-            Type type = target.GetType();
-            if (!methods.TryGetValue((type, method), out MethodInfo info))
-            {
-                for (Type t = type; info == null && t != null; t = t.BaseType)
-                    info = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                methods[(type, method)] = info;
-            }
+            MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (info == null) return null;
             try { return info.Invoke(target, null); }
             catch (TargetInvocationException e) { LogException(e); }

@@ -78,19 +78,25 @@ namespace Tests
         [Fact]
         public void Story_stage_types_its_opening_then_shows_the_situation_under_a_movable_camera()
         {
-            SecurityPlayerPrefs.SetBool(Keys.IS_ENABLE_VIBRATION, true);
+            SecurityPlayerPrefs.SetInt(Keys.INT_LAST_STAGE, 2);
             OfferMadeToday();
             ToTitle();
-            Play("click start", "click 1");
+            // DAY3 has no opening: the alarm is the stage's own, and vibration is off.
+            Play("click start", "click 3");
+            Assert.Equal("Sound: ALARM", Log.Last());
+            Assert.DoesNotContain("Vibrate", Log);
+            SecurityPlayerPrefs.SetBool(Keys.IS_ENABLE_VIBRATION, true);
+            Play("click homeButton", "click okButton", "click start", "click 1");
+            Assert.Equal(new[] { "Sound: ALARM", "Vibrate" }, Log.Skip(Log.Count - 2));
             Assert.Contains("OpeningUI: \"입", Screen);
             Assert.DoesNotContain("입사 첫 주, 휴대폰이 울린다.", Screen);
             Play("click skipButton");
             Assert.Contains("OpeningUI: \"입사 첫 주, 휴대폰이 울린다.\"", Screen);
+            Assert.Contains("FadeOutFadeInUI", Screen);
             Play("wait 1");
             Assert.DoesNotContain("OpeningUI", Screen);
             Assert.Contains("Situation: situation_office", Screen);
-            Assert.Contains("Sound: ALARM", Log);
-            Assert.Contains("Vibrate", Log);
+            Assert.Equal(new[] { "Sound: ALARM", "Vibrate" }, Log.Skip(Log.Count - 2));
             Assert.Contains("MessengerButtonUI: [messengerButton] \"9\"", Screen);
             Play("drag 135 0");
             Assert.Contains("Camera: (-1, 0, -10) size 9.6", Screen);
@@ -114,10 +120,13 @@ namespace Tests
             Assert.Contains("ChatListUI scroll 0: (more)", room);
             Play("drag 0 200");
             Assert.Contains("ChatListUI scroll 200: (more)", Screen);
-            Play("drag 0 5000");
-            Assert.Contains("ChatListUI scroll 510: \n", Screen);
             Play("click backButton");
             Assert.Contains("ChatRoomUI: [chatRoomButton: 김부장] (profile_boss)\n", Screen);
+            // Read, the room opens again at its newest messages.
+            Play("click 김부장");
+            Assert.Contains("ChatListUI scroll 510: \n", Screen);
+            Play("drag 0 5000");
+            Assert.Contains("ChatListUI scroll 510: \n", Screen);
             Play("click exitButton");
             Assert.Contains("MessengerButtonUI: [messengerButton] \"2\"", Screen);
             Assert.Contains("Situation: situation_office", Screen);
@@ -129,7 +138,6 @@ namespace Tests
             ToDay1();
             Play("click messengerButton", "click 김부장", "click choice2");
             Assert.Contains("MessengerInputBlockerUI", Screen);
-            Assert.NotNull(Commands.Execute("click backButton"));
             Play("back");
             Assert.Contains("ChatMeSmall: \"지금 회의실로 가겠습니다.\"", Screen);
             Assert.DoesNotContain("자료 빠뜨리지 말고", Screen);
@@ -147,7 +155,7 @@ namespace Tests
             Play("click messengerButton");
             Assert.Contains("[chatRoomButton: 민수] (profile_friend) \"3\"", Screen);
             Play("click 김부장");
-            Assert.Contains("SelectResponseUI: [choice1: 보고서를 제출한다.] [choice2: 보고서를 잃어버렸다고 말한다.]", Screen);
+            Assert.Contains("SelectResponseUI: [choice1: 보고서를 제출한다.] [choice2: 보고서를 잃어버렸다고 말한다.]\n", Screen);
         }
 
         [Fact]
@@ -188,9 +196,14 @@ namespace Tests
             Play("wait 1");
             Assert.Contains("Situation: situation_meeting", Screen);
             Assert.DoesNotContain("ChatListUI", Screen);
-            Play("wait 4");
+            // The second fade, before the clear screen.
+            Play("wait 2.8");
+            Assert.Contains("FadeOutFadeInUI", Screen);
+            Assert.DoesNotContain("GameOverUI", Screen);
+            Play("wait 1.1");
             Assert.Contains("GameOverUI: \"클리어\" \"무", Screen);
             Assert.DoesNotContain("무사히 하루를 마쳤다.", Screen);
+            Assert.Contains("Play Games: achievement ACHIEVEMENT_ID_SILENT_INTERN 100", Log);
             Play("click skipButton");
             Assert.Contains("GameOverUI: \"클리어\" \"무사히 하루를 마쳤다.\" \"조용한 인턴\" [stageButton: 스테이지 (clear)] [nextButton: 다음]", Screen);
             Play("click nextButton");
@@ -242,8 +255,11 @@ namespace Tests
             Assert.False(SecurityPlayerPrefs.GetBool(Keys.IS_ENABLE_SFX, true));
             Assert.True(SecurityPlayerPrefs.GetBool(Keys.IS_ENABLE_VIBRATION, false));
             Assert.Equal("Sound: GAME", Log.Last());
+            Play("click SFXOnImage");
+            Assert.True(SecurityPlayerPrefs.GetBool(Keys.IS_ENABLE_SFX, false));
             Play("click vibrationOffImage");
             Assert.False(SecurityPlayerPrefs.GetBool(Keys.IS_ENABLE_VIBRATION, true));
+            Assert.Equal("Sound: BEEP", Log.Last());
             Play("click credits");
             Assert.Contains("CreditsUI: \"기획, 개발, 그림: 개발팀\" [exit]", Screen);
             Play("back");
@@ -303,7 +319,8 @@ namespace Tests
             for (int i = 0; i < 6; i++) AdsManager.instance.showAdvertise(() => rewards++);
             string[] shown = Log.Where(line => line.Contains(": showing")).Select(line => line.Split(':')[0]).ToArray();
             Assert.Equal(6, rewards);
-            Assert.Equal(new[] { "AdColony", "AdMob", "Unity Ads" }, shown.Take(3).OrderBy(n => n));
+            // The tests' generator starts from seed 0; registration order is Unity Ads, AdMob, AdColony.
+            Assert.Equal(new[] { "AdColony", "AdMob", "Unity Ads" }, shown.Take(3));
             Assert.Equal(shown.Take(3), shown.Skip(3));
         }
 

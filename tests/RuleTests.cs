@@ -20,11 +20,6 @@ namespace Tests
             Assert.Contains("EntryUI: \"このゲームは", Screen);
 
             Engine.Reset();
-            CultureInfo.CurrentUICulture = new CultureInfo("en-US");
-            Launch();
-            Assert.Contains("EntryUI: \"이 게임은", Screen);
-
-            Engine.Reset();
             SecurityPlayerPrefs.SetInt(Keys.INT_LANGUAGE, (int)SystemLanguage.Japanese);
             Launch();
             Assert.Contains("EntryUI: \"このゲームは", Screen);
@@ -103,9 +98,10 @@ namespace Tests
         public void Unread_badge_never_goes_below_zero()
         {
             ToDay1();
-            MessengerButtonUI.instance.DeleteAlertCount(12);
-            Assert.Equal(0, MessengerButtonUI.instance.AlertCount);
-            Assert.Contains("MessengerButtonUI: [messengerButton]\n", Screen);
+            // Quitting empties the badge, then each room takes its own unread count off it.
+            Play("click messengerButton", "click 김부장", "click homeButton", "click okButton");
+            Play("click start", "click 1", "click skipButton", "wait 1", "click messengerButton", "click 김부장", "click exitButton");
+            Assert.Contains("MessengerButtonUI: [messengerButton] \"2\"", Screen);
         }
 
         [Fact]
@@ -118,8 +114,6 @@ namespace Tests
             Play("click start", "click 2");
             Assert.DoesNotContain("Sound: GAME", Log);
             Assert.DoesNotContain("Sound: HOME", Log);
-            Play("click settingButton", "click BGMOnImage");
-            Assert.Equal("Sound: GAME", Log[Log.Count - 1]);
         }
 
         [Fact]

@@ -64,11 +64,13 @@ namespace UnityEngine
         internal GameObject(string name, Type transformType)
         {
             this.name = name;
-            transform = (Transform)Attach(transformType);
+            transform = (Transform)AddComponent(transformType);
             Engine.objects.Add(this);
         }
 
-        internal Component Attach(Type type)
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type type)
         {
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;
@@ -82,13 +84,6 @@ namespace UnityEngine
             bool was = activeInHierarchy;
             active = value;
             Engine.ActivityChanged(this, was);
-        }
-
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-        public Component AddComponent(Type type)
-        {
-            return Attach(type);
         }
 
         public T GetComponent<T>()
@@ -446,7 +441,7 @@ namespace UnityEngine
                 parent.children.Add(copy.transform);
             }
             foreach (Component c in original.components.Where(c => !(c is Transform)))
-                map[c] = copy.Attach(c.GetType());
+                map[c] = copy.AddComponent(c.GetType());
             foreach (Transform child in original.transform.children)
                 CloneTree(child.gameObject, copy.transform, map);
             return copy;

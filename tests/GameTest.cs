@@ -45,6 +45,12 @@ namespace Tests
         {
             OfferMadeToday();
             ToTitle();
+            StartDay1();
+        }
+
+        /// <summary>From the title into DAY1, past its opening.</summary>
+        protected static void StartDay1()
+        {
             Play("click start", "click 1", "click skipButton", "wait 1");
         }
 

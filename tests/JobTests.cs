@@ -235,7 +235,8 @@ namespace Tests
             Play("click okButton");
             Assert.Contains("TitleUI: [start: 게임 시작]", Screen);
             Assert.DoesNotContain("MessengerButtonUI", Screen);
-            Play("click start", "click 1", "click skipButton", "wait 1", "back");
+            StartDay1();
+            Play("back");
             Assert.Contains("PopUpUI: \"스테이지를 그만둘까요?\"", Screen);
         }
 

@@ -100,7 +100,8 @@ namespace Tests
             ToDay1();
             // Quitting empties the badge, then each room takes its own unread count off it.
             Play("click messengerButton", "click 김부장", "click homeButton", "click okButton");
-            Play("click start", "click 1", "click skipButton", "wait 1", "click messengerButton", "click 김부장", "click exitButton");
+            StartDay1();
+            Play("click messengerButton", "click 김부장", "click exitButton");
             Assert.Contains("MessengerButtonUI: [messengerButton] \"2\"", Screen);
         }
 

@@ -247,6 +247,8 @@ public class AdsManager : MonoBehaviour
 	{
 		if(isFailedLoadAdmob)
 		{
+			isFailedLoadAdmob = false;
+			RequestRewardBasedVideo();
 			handler();
 		}
 		else if (this.rewardBasedVideo.IsLoaded()) 

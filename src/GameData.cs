@@ -52,10 +52,10 @@ public class GameData : MonoBehaviour {
         }
         if (instance != this) {
             Destroy(this.gameObject);
+            return;
         }
 
-        // Loading starts in Awake, before the DontDestroyOnLoad call; a duplicate that is being
-        // destroyed still runs LoadData and instantiates its own situation objects.
+        // Loading starts in Awake, before the DontDestroyOnLoad call.
         LoadData();
 
         DontDestroyOnLoad(this.gameObject);
@@ -108,6 +108,7 @@ public class GameData : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             itemJson = www.downloadHandler.text;
+            www.Dispose();
         } else {
             itemJson = File.ReadAllText(filePath);
         }
@@ -128,6 +129,7 @@ public class GameData : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             itemJson = www.downloadHandler.text;
+            www.Dispose();
         }  else  {
             itemJson = File.ReadAllText(filePath);
         }
@@ -145,6 +147,7 @@ public class GameData : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             itemJson = www.downloadHandler.text;
+            www.Dispose();
         } else {
             itemJson = File.ReadAllText(filePath);
         }
@@ -161,6 +164,7 @@ public class GameData : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             itemJson = www.downloadHandler.text;
+            www.Dispose();
         } else {
             itemJson = File.ReadAllText(filePath);
         }
@@ -177,6 +181,7 @@ public class GameData : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             itemJson = www.downloadHandler.text;
+            www.Dispose();
         } else {
             itemJson = File.ReadAllText(filePath);
         }
@@ -193,6 +198,7 @@ public class GameData : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             itemJson = www.downloadHandler.text;
+            www.Dispose();
         } else {
             itemJson = File.ReadAllText(filePath);
         }
@@ -209,6 +215,7 @@ public class GameData : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             itemJson = www.downloadHandler.text;
+            www.Dispose();
         } else {
             itemJson = File.ReadAllText(filePath);
         }
@@ -225,6 +232,7 @@ public class GameData : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             itemJson = www.downloadHandler.text;
+            www.Dispose();
         } else {
             itemJson = File.ReadAllText(filePath);
         }
@@ -241,6 +249,7 @@ public class GameData : MonoBehaviour {
             UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
             itemJson = www.downloadHandler.text;
+            www.Dispose();
         } else {
             itemJson = File.ReadAllText(filePath);
         }

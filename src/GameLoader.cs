@@ -90,9 +90,8 @@ public class GameLoader : MonoBehaviour
             Instantiate(gameData);
         }
 
-        // This waits only one frame: if loading takes longer, the messenger screens below are
-        // still created before GameData reports ready.
-        if(GameData.instance.getIsReady() == false)
+        // This waits frame by frame until GameData reports ready.
+        while(GameData.instance.getIsReady() == false)
         {
             yield return null;
         }

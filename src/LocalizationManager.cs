@@ -69,6 +69,7 @@ public class LocalizationManager : MonoBehaviour {
 			UnityWebRequest www = UnityWebRequest.Get(filePath);  
 			yield return www.SendWebRequest();
 			dataAsJson = www.downloadHandler.text;
+			www.Dispose();
 		}
 		else
 		{

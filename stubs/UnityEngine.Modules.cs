@@ -115,6 +115,8 @@ namespace UnityEngine.Networking
             downloadHandler.text = File.ReadAllText(new Uri(url).LocalPath);
             return new UnityWebRequestAsyncOperation { isDone = true };
         }
+
+        public void Dispose() { }
     }
 }
 

@@ -118,15 +118,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AdMob_load_failure_still_gives_the_reward()
+        public void AdMob_load_failure_still_gives_the_reward_and_loads_again()
         {
             RewardBasedVideoAd.LoadFailure = "No fill";
             ToTitle();
+            RewardBasedVideoAd.LoadFailure = null;
             int rewards = 0;
-            for (int i = 0; i < 3; i++) AdsManager.instance.showAdvertise(() => rewards++);
-            Assert.Equal(3, rewards);
+            for (int i = 0; i < 6; i++) AdsManager.instance.showAdvertise(() => rewards++);
+            Assert.Equal(6, rewards);
             Assert.Contains("Debug: No fill", Log);
-            Assert.DoesNotContain("AdMob: showing rewarded video", Log);
+            // The failed turn rewards at once and loads again, so the next AdMob turn shows its ad.
+            Assert.Single(Log, "AdMob: showing rewarded video");
         }
 
         [Fact]

@@ -24,6 +24,7 @@ namespace GameUI
             if (instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
 
             DontDestroyOnLoad(gameObject);

@@ -98,6 +98,7 @@ namespace GameUI
             if (instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
 
             DontDestroyOnLoad(gameObject);

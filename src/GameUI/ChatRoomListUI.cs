@@ -55,6 +55,7 @@ namespace GameUI
             if (instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
 
             DontDestroyOnLoad(gameObject);

@@ -20,6 +20,7 @@ namespace GameUI
             if (instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
 
             DontDestroyOnLoad(gameObject);

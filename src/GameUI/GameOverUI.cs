@@ -54,6 +54,7 @@ namespace GameUI
             if (instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
 
             DontDestroyOnLoad(gameObject);
@@ -109,7 +110,7 @@ namespace GameUI
             InitLocalizedText();
             gameObject.SetActive(true);
 
-            StartCoroutine(typingGameClaer());
+            StartCoroutine("typingGameClaer");
         }
 
         public void ShowGameOver(string message, string gameOverReason)
@@ -148,7 +149,7 @@ namespace GameUI
             InitLocalizedText();
             gameObject.SetActive(true);
 
-            StartCoroutine(typingGameOver());
+            StartCoroutine("typingGameOver");
         }
 
 		public void InitLocalizedText()

@@ -38,6 +38,7 @@ namespace GameUI
             if (instance != this)
             {
                 Destroy(this.gameObject);
+                return;
             }
 
             DontDestroyOnLoad(this.gameObject);
@@ -83,6 +84,7 @@ namespace GameUI
                 yield return new WaitForSecondsRealtime(typingInterval);
             }
 
+            skipButton.gameObject.SetActive(false);
             FadeOutFadeInUI.instance.gameObject.SetActive(true);
 
             SoundManager.instance.playBackground(SoundManager.BackgroundType.GAME);

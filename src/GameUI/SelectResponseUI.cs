@@ -75,6 +75,7 @@ namespace GameUI
             if (instance != this)
             {
                 Destroy(this.gameObject);
+                return;
             }
 
             DontDestroyOnLoad(this.gameObject);

@@ -57,10 +57,11 @@ namespace GameUI
             }
 
             // A duplicate destroys itself, but Destroy only takes effect at the end of the frame,
-            // so the rest of Awake still runs on it.
+            // so it returns before the rest of Awake can register it.
             if (instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
 
             DontDestroyOnLoad(gameObject);

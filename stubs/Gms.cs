@@ -1,5 +1,5 @@
 // Stand-ins for the Google Play services types that the interfaces in src/Com name, and for the
-// SimpleJSON namespace that GameData.2.cs imports. Bare types: nothing calls into them.
+// SimpleJSON namespace that ScenarioRecords.cs imports. Bare types: nothing calls into them.
 namespace Com.Google.Android.Gms.Common.Api
 {
     public class Status { }

@@ -162,15 +162,15 @@ public class AdsManager : MonoBehaviour
 
 	private void RequestRewardBasedVideo()
     {
-		string rewardedVideUnitId;
+		string rewardedVideoUnitId;
 		#if UNITY_ANDROID
-		rewardedVideUnitId="ADMOB_REWARDED_VIDEO_UNIT_ID";
+		rewardedVideoUnitId="ADMOB_REWARDED_VIDEO_UNIT_ID";
 		#elif UNITY_IOS
-		rewardedVideUnitId = "unexpected_platform";
+		rewardedVideoUnitId = "unexpected_platform";
 		#endif
 
         AdRequest request = new AdRequest.Builder().Build();
-        this.rewardBasedVideo.LoadAd(request, rewardedVideUnitId);
+        this.rewardBasedVideo.LoadAd(request, rewardedVideoUnitId);
     }
 
 	 public void HandleRewardBasedVideoRewarded(object sender, Reward args)

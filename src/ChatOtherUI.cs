@@ -30,7 +30,7 @@ public class ChatOtherUI : MonoBehaviour, ILocalizationUI
 
         // Two lookups: the image id gives a profile record, and that record is the key of the
         // sprite map.
-        profileImage.sprite = GameData.instance.ProfileImageUIIamgeMap[GameData.instance.ProfileImageMap[userItem.profileImageId]];
+        profileImage.sprite = GameData.instance.ProfileImageUIImageMap[GameData.instance.ProfileImageMap[userItem.profileImageId]];
         senderText.text = LocalizationManager.instance.GetLocalizedValue(userItem.localizationName);
         contentsText.text = LocalizationManager.instance.GetLocalizedValue(messageItem.localizationMessage);
         sendTimeText.text = messageItem.sendTime;

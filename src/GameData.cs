@@ -33,7 +33,7 @@ public class GameData : MonoBehaviour {
     public Dictionary<string, string> ProfileImageMap { get { return profileImageMap; } }
 
     private Dictionary<string, Sprite> profileImageUIImageMap;
-    public Dictionary<string, Sprite> ProfileImageUIIamgeMap { get { return profileImageUIImageMap; } }
+    public Dictionary<string, Sprite> ProfileImageUIImageMap { get { return profileImageUIImageMap; } }
 
     private Dictionary<string, ResponseMessageItem> responseMessageMap;
     public Dictionary<string, ResponseMessageItem> ResponseMessageMap { get { return responseMessageMap; } }

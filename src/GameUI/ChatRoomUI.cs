@@ -48,7 +48,7 @@ namespace GameUI
             this.chatRoomItem = chatRoomItem;
 
 			InitLocalizedText();
-            profileImage.sprite = GameData.instance.ProfileImageUIIamgeMap[GameData.instance.ProfileImageMap[chatRoomItem.profileImageId]];
+            profileImage.sprite = GameData.instance.ProfileImageUIImageMap[GameData.instance.ProfileImageMap[chatRoomItem.profileImageId]];
             messageIds = new List<string>();
             addMessageIds(new List<string>(chatRoomItem.messageIds));
         }
@@ -68,7 +68,7 @@ namespace GameUI
 			
 			if (SelectResponseUI.instance.IsActiveViewSituation == false && SelectResponseUI.instance.ResponseMessageItem.chatRoomId.Equals(chatRoomItem.id))
             {
-                ResponseChoiceItem responseChoiceItem = SelectResponseUI.instance.ResponseCHoiceItem;
+                ResponseChoiceItem responseChoiceItem = SelectResponseUI.instance.ResponseChoiceItem;
 				if (responseChoiceItem == null)
 				{
                     SelectResponseUI.instance.gameObject.SetActive(true);

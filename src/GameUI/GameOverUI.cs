@@ -35,10 +35,10 @@ namespace GameUI
         public Image stageSelectButtonImage;
 
         private string localizationMessage;
-        private string localizationGameClaerReason;
+        private string localizationGameClearReason;
         private string localizationGameOverReason;
 
-        private bool isCelarGame;
+        private bool isClearGame;
         private bool isEnableAd;
 
         private string message = string.Empty;
@@ -82,7 +82,7 @@ namespace GameUI
 
             skipButton.gameObject.SetActive(true);
 
-            isCelarGame = true;
+            isClearGame = true;
             gameClearText.gameObject.SetActive(true);
             gameOverText.gameObject.SetActive(false);
             gameOverReasonText.gameObject.SetActive(false);
@@ -110,7 +110,7 @@ namespace GameUI
             InitLocalizedText();
             gameObject.SetActive(true);
 
-            StartCoroutine("typingGameClaer");
+            StartCoroutine("typingGameClear");
         }
 
         public void ShowGameOver(string message, string gameOverReason)
@@ -122,7 +122,7 @@ namespace GameUI
 
             skipButton.gameObject.SetActive(true);
 
-            isCelarGame = false;
+            isClearGame = false;
             gameClearText.gameObject.SetActive(false);
 
             int currentStage = SecurityPlayerPrefs.GetInt(SecurityPlayerPrefs.Keys.INT_CURRENT_STAGE, 0) + 1;
@@ -162,7 +162,7 @@ namespace GameUI
 			restartText.text = LocalizationManager.instance.GetLocalizedValue("GAME_OVER_RESTART");
 
             localizationMessage = LocalizationManager.instance.GetLocalizedValue(message);
-            localizationGameClaerReason = LocalizationManager.instance.GetLocalizedValue(gameClearReason);
+            localizationGameClearReason = LocalizationManager.instance.GetLocalizedValue(gameClearReason);
             localizationGameOverReason = LocalizationManager.instance.GetLocalizedValue(gameOverReason);
         }
 
@@ -236,10 +236,10 @@ namespace GameUI
             });
         }
 
-        private IEnumerator typingGameClaer()
+        private IEnumerator typingGameClear()
         {
             yield return StartCoroutine("typingMessage");
-            yield return StartCoroutine("typingGameClaerReason");
+            yield return StartCoroutine("typingGameClearReason");
 
             SoundManager.instance.stopBackground();
 
@@ -274,11 +274,11 @@ namespace GameUI
             }
         }
 
-        private IEnumerator typingGameClaerReason()
+        private IEnumerator typingGameClearReason()
         {
-            for (int i = 0; i < localizationGameClaerReason.Length; i++)
+            for (int i = 0; i < localizationGameClearReason.Length; i++)
             {
-                gameClearReasonText.text = string.Format("{0}{1}", gameClearReasonText.text, localizationGameClaerReason[i]);
+                gameClearReasonText.text = string.Format("{0}{1}", gameClearReasonText.text, localizationGameClearReason[i]);
                 yield return new WaitForSecondsRealtime(typingInterval);
             }
         }
@@ -310,16 +310,16 @@ namespace GameUI
 
         public void SkipButtonEvent()
         {
-            if (isCelarGame == true)
+            if (isClearGame == true)
             {
                 StopCoroutine("typingMessage");
-                StopCoroutine("typingGameClaerReason");
-                StopCoroutine("typingGameClaer");
+                StopCoroutine("typingGameClearReason");
+                StopCoroutine("typingGameClear");
 
                 SoundManager.instance.stopBackground();
 
                 messageText.text = localizationMessage;
-                gameClearReasonText.text = localizationGameClaerReason;
+                gameClearReasonText.text = localizationGameClearReason;
 
                 ADButton.gameObject.SetActive(false);
                 stageButton.gameObject.SetActive(true);

@@ -127,7 +127,7 @@ namespace GameUI
             // not proceed.
             if (!isInvokeOnceAction)
             {
-                Invoke("InvkeOnceAction", invokeOnceActionTime);
+                Invoke("InvokeOnceAction", invokeOnceActionTime);
             }
 
             SelectResponseUI.instance.IsActiveViewSituation = false;
@@ -149,7 +149,7 @@ namespace GameUI
             }
         }
 
-        private void InvkeOnceAction()
+        private void InvokeOnceAction()
         {
             onceAction.Invoke();
 

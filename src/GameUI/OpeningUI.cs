@@ -58,7 +58,7 @@ namespace GameUI
             // 소셜 로그인이 된 상태라면 업적 등록
             if (SecurityPlayerPrefs.GetBool(SecurityPlayerPrefs.Keys.IS_SIGN_IN_SOCIAL, false))
             {
-                Social.ReportProgress(GameData.instance.AchievementMap["THANK_DOWNLADOING"].achievementId, 100, (bool sucess) =>
+                Social.ReportProgress(GameData.instance.AchievementMap["THANK_DOWNLADOING"].achievementId, 100, (bool success) =>
                 {
                 });
             }

@@ -57,7 +57,7 @@ namespace GameUI
             }
         }
 
-        public ResponseChoiceItem ResponseCHoiceItem
+        public ResponseChoiceItem ResponseChoiceItem
         {
             get
             {
@@ -277,13 +277,13 @@ namespace GameUI
                 this.gameObject.SetActive(false);
 
                 // 스테이지가 최신 스테이지라면 +1해줌
-                int lastStageAudioListIndex = SecurityPlayerPrefs.GetInt(SecurityPlayerPrefs.Keys.INT_LAST_STAGE, 0);
-                int currentStageAudioListIndex = SecurityPlayerPrefs.GetInt(SecurityPlayerPrefs.Keys.INT_CURRENT_STAGE, 0);
-                if (currentStageAudioListIndex == lastStageAudioListIndex)
+                int lastStage = SecurityPlayerPrefs.GetInt(SecurityPlayerPrefs.Keys.INT_LAST_STAGE, 0);
+                int currentStage = SecurityPlayerPrefs.GetInt(SecurityPlayerPrefs.Keys.INT_CURRENT_STAGE, 0);
+                if (currentStage == lastStage)
                 {
-                    lastStageAudioListIndex += 1;
+                    lastStage += 1;
 
-                    SecurityPlayerPrefs.SetInt(SecurityPlayerPrefs.Keys.INT_LAST_STAGE, lastStageAudioListIndex);
+                    SecurityPlayerPrefs.SetInt(SecurityPlayerPrefs.Keys.INT_LAST_STAGE, lastStage);
                     SecurityPlayerPrefs.Save();
                 }
 
@@ -320,7 +320,7 @@ namespace GameUI
                     // The achievement is reported after the last fade-in, once the result screen
                     // is showing.
                     invokeWaitTime += FadeOutFadeInUI.instance.fadeInTime;
-                    Invoke("Achivement", invokeWaitTime);
+                    Invoke("Achievement", invokeWaitTime);
                 }
             }
             // GameOver
@@ -357,7 +357,7 @@ namespace GameUI
                 if (!(responseChoiceItem.achievementId.Length == 0 || responseChoiceItem.achievementId.Equals(string.Empty)))
                 {
                     invokeWaitTime += FadeOutFadeInUI.instance.fadeInTime;
-                    Invoke("Achivement", invokeWaitTime);
+                    Invoke("Achievement", invokeWaitTime);
                 }
             }
         }
@@ -414,7 +414,7 @@ namespace GameUI
             GameOverUI.instance.ShowGameOver(responseChoiceItem.localizationGameOverMessage, responseChoiceItem.localizationGameOverReason);
         }
 
-        private void Achivement()
+        private void Achievement()
         {
             if (SecurityPlayerPrefs.GetBool(SecurityPlayerPrefs.Keys.IS_SIGN_IN_SOCIAL, false))
             {

@@ -89,9 +89,9 @@ namespace GameUI
             stageText.text = string.Empty;
         }
 
-        public void ShowStageTopBar(UnityAction homeButtonAcion)
+        public void ShowStageTopBar(UnityAction homeButtonAction)
         {
-            this.homeButtonAction = homeButtonAcion;
+            this.homeButtonAction = homeButtonAction;
             twitterButton.gameObject.SetActive(false);
             if (SecurityPlayerPrefs.GetBool(SecurityPlayerPrefs.Keys.IS_SIGN_IN_SOCIAL, false))
             {
@@ -106,9 +106,9 @@ namespace GameUI
             stageText.text = string.Empty;
         }
 
-        public void ShowGameTopBar(string stage, UnityAction homeButtonAcion)
+        public void ShowGameTopBar(string stage, UnityAction homeButtonAction)
         {
-            this.homeButtonAction = homeButtonAcion;
+            this.homeButtonAction = homeButtonAction;
             twitterButton.gameObject.SetActive(false);
             if (SecurityPlayerPrefs.GetBool(SecurityPlayerPrefs.Keys.IS_SIGN_IN_SOCIAL, false))
             {

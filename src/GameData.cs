@@ -68,7 +68,7 @@ public class GameData : MonoBehaviour {
         // One persistent, inactive copy of each situation prefab is created and keyed by the
         // prefab asset name; duplicate names make Add throw.
         for (int i = 0; i < situationPrefabList.Length; i++) {
-            GameObject instantiatedSituationObject =  (GameObject)Instantiate(situationPrefabList[i]);
+            GameObject instantiatedSituationObject = Instantiate(situationPrefabList[i]);
 
             situationGameObjectMap.Add(situationPrefabList[i].name, instantiatedSituationObject);
             DontDestroyOnLoad(instantiatedSituationObject);

@@ -34,7 +34,7 @@ public class GameLoader : MonoBehaviour
     public GameObject openingUI;
 
     // Use this for initialization
-    public System.Collections.IEnumerator Start()
+    public IEnumerator Start()
     {
         // Each manager is created only when its static instance is empty, so coming back to this
         // scene never produces a second copy of a DontDestroyOnLoad object.

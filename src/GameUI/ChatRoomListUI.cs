@@ -71,7 +71,7 @@ namespace GameUI
 
         private void OnEnable()
         {
-            HardwareButtonManager.instance.setBackButtonAction(new UnityEngine.Events.UnityAction(MessengerTopBarUI.instance.exitButtonEvent));
+            HardwareButtonManager.instance.setBackButtonAction(MessengerTopBarUI.instance.exitButtonEvent);
         }
 
         // Touch input handling

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -191,7 +192,7 @@ namespace GameUI
             // 방 이동시에 갱신을 해야되니까 한대화방의 메세지들은 한곳에 모여야 됨
 
             // 한 챗 룸에 해당되는 메세지들을 모음
-            System.Collections.Generic.List<string> messageList = new System.Collections.Generic.List<string>();
+            List<string> messageList = new List<string>();
             for (int i = 0; i < this.responseChoiceItem.messageIds.Length; ++i)
             {
                 MessageItem messageItem = GameData.instance.MessageMap[this.responseChoiceItem.messageIds[i]];

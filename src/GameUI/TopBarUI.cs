@@ -24,7 +24,7 @@ namespace GameUI
         /// Set by ShowStageTopBar or ShowGameTopBar. It is null until one of them has run, and
         /// homeButtonEvent invokes it without a check.
         /// </summary>
-        private UnityEngine.Events.UnityAction homeButtonAction;
+        private UnityAction homeButtonAction;
 
         private void Awake()
         {

@@ -9,7 +9,7 @@ using Keys = SecurityPlayerPrefs.Keys;
 
 namespace Tests
 {
-    /// <summary>The rules, branches and error paths that the jobs rest on.</summary>
+    /// <summary>The rules, branches and error paths that play rests on.</summary>
     public class RuleTests : GameTest
     {
         [Fact]

@@ -9,14 +9,11 @@ using System;
 namespace GameUI
 {
     /// <summary>
-    /// Title ui.
+    /// Title screen. Starting the game may offer the daily banner-removal ad, then moves on to
+    /// stage select.
     /// </summary>
     public class TitleUI : MonoBehaviour, ILocalizationUI
     {
-        /// <summary>
-        /// Title screen. Starting the game may offer the daily banner-removal ad, then moves on to
-        /// stage select.
-        /// </summary>
         public static TitleUI instance;
         public int canvasIndex;
 

@@ -9,8 +9,8 @@ using Keys = SecurityPlayerPrefs.Keys;
 
 namespace Tests
 {
-    /// <summary>One test for each job in the game's list, played through the player.</summary>
-    public class JobTests : GameTest
+    /// <summary>One test for each thing the game does, played through the player.</summary>
+    public class PlayTests : GameTest
     {
         [Fact]
         public void Launch_shows_the_warning_signs_in_and_loads_the_title()
